@@ -76,10 +76,27 @@ public class TweenRotation : UITweener
 
 public class TweenScale : UITweener
 {
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void Sample (float factor)
+	{
+		transform.localScale = Vector3.Lerp (from, to, factor);
+	}
 }
 
 public class TweenAlpha : UITweener
 {
+	public float from = 1f;
+	public float to = 1f;
+
+	protected override void Sample (float factor)
+	{
+		UIWidget widget = GetComponent<UIWidget> ();
+		if (widget != null) {
+			widget.color.a = from + (to - from) * factor;
+		}
+	}
 }
 
 public class TweenColor : UITweener

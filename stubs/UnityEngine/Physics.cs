@@ -223,7 +223,8 @@ namespace UnityEngine
 					float top = ground.Top;
 					float bottom = own.Bottom;
 					float fell = -body.velocity.y * dt;
-					if (bottom < top && bottom + fell + CONTACT >= top && OverHorizontally (own, ground)) {
+					// 中心がまだ上にあれば上に乗せる
+					if (bottom < top && own.WorldCenter ().y + fell >= top && OverHorizontally (own, ground)) {
 						body.transform.position = body.transform.position + new Vector3 (0, top - bottom, 0);
 						body.velocity.y = 0f;
 					}
