@@ -76,14 +76,14 @@ public class LifeController : MonoBehaviour
 		if( mMaxLife <= mNowLife )
 			return;
 
-		mNowLife ++;
 		this.updateLife( false );
+		mNowLife ++;
 	}
 
 	private void updateLife( bool isDmg )
 	{
-		// mNowLife points at the heart just lost or just won back; e.g. 3 lives dropping to 2
-		// changes mHearts[2].
+		// mNowLife points at the heart just lost, or at the heart won back before repair counts it;
+		// e.g. 3 lives dropping to 2 changes mHearts[2], and repair relights mHearts[2].
 		if( mHearts == null || mHearts.Length <= mNowLife )
 			return;
 
