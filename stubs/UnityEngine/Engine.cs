@@ -565,24 +565,27 @@ namespace UnityEngine
 
 	public static class Time
 	{
+		static double sTime;
+		static double sRealtime;
+
 		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
+		public static float time { get { return (float)sTime; } }
+		public static float realtimeSinceStartup { get { return (float)sRealtime; } }
 
 		internal static void Reset ()
 		{
 			timeScale = 1f;
 			deltaTime = 0f;
-			time = 0f;
-			realtimeSinceStartup = 0f;
+			sTime = 0;
+			sRealtime = 0;
 		}
 
 		internal static void Advance (float length)
 		{
-			realtimeSinceStartup += length;
+			sRealtime += length;
 			deltaTime = length * timeScale;
-			time += deltaTime;
+			sTime += deltaTime;
 		}
 	}
 
