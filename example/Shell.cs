@@ -124,6 +124,19 @@ public class Shell
 		return null;
 	}
 
+	static string Playing (Animation anim)
+	{
+		List<string> names = new List<string> ();
+		if (anim != null) {
+			foreach (AnimationState state in anim) {
+				if (state.enabled) {
+					names.Add (state.name);
+				}
+			}
+		}
+		return names.Count == 0 ? "nothing" : string.Join (", ", names);
+	}
+
 	public string Show ()
 	{
 		StringBuilder sb = new StringBuilder ();
@@ -145,6 +158,20 @@ public class Shell
 			}
 		}
 		sb.Append ("buttons: ").Append (string.Join (" | ", buttons)).Append ('\n');
+		GameObject player = GameObject.FindWithTag ("Player");
+		if (player != null) {
+			sb.AppendFormat (CultureInfo.InvariantCulture, "player: {0} facing {1:F0} playing {2}\n", player.transform.position,
+				player.transform.eulerAngles.y, Playing (player.GetComponent<Animation> ()));
+		}
+		GameObject camera = GameObject.Find ("Main Camera");
+		if (camera != null) {
+			sb.Append ("camera: ").Append (camera.transform.position).Append ('\n');
+		}
+		Enemy[] enemies = (Enemy[])Array.ConvertAll (GameObject.FindObjectsOfType (typeof(Enemy)), o => (Enemy)o);
+		if (enemies.Length > 0) {
+			int landed = Array.FindAll (enemies, e => !e.isAir () && !e.isDead ()).Length;
+			sb.AppendFormat ("enemies: {0} ({1} walking)\n", enemies.Length, landed);
+		}
 		List<string> music = new List<string> ();
 		foreach (AudioSource source in GameObject.FindObjectsOfType (typeof(AudioSource))) {
 			if (source.isPlaying && source.loop && source.clip != null) {

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: renderers, materials, textures, animation, particles and audio (no drawing, no sound).
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -53,10 +54,10 @@ namespace UnityEngine
 		public float length { get; internal set; }
 		public WrapMode wrapMode;
 		public float time;
-		internal bool mPlaying;
+		public bool enabled { get; internal set; }
 	}
 
-	public sealed class Animation : Behaviour
+	public sealed class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> mStates = new List<AnimationState> ();
 
@@ -69,14 +70,19 @@ namespace UnityEngine
 			mStates.Add (new AnimationState { name = newName, length = clip.length, wrapMode = clip.wrapMode });
 		}
 
+		public IEnumerator GetEnumerator ()
+		{
+			return mStates.GetEnumerator ();
+		}
+
 		public bool isPlaying {
-			get { return mStates.Exists (s => s.mPlaying); }
+			get { return mStates.Exists (s => s.enabled); }
 		}
 
 		public bool IsPlaying (string name)
 		{
 			AnimationState s = this [name];
-			return s != null && s.mPlaying;
+			return s != null && s.enabled;
 		}
 
 		// 一つのクリップだけ再生し、他は止める（再生中なら続ける）
@@ -89,11 +95,11 @@ namespace UnityEngine
 			}
 			foreach (AnimationState s in mStates) {
 				if (s != state) {
-					s.mPlaying = false;
+					s.enabled = false;
 				}
 			}
-			if (!state.mPlaying) {
-				state.mPlaying = true;
+			if (!state.enabled) {
+				state.enabled = true;
 				state.time = 0f;
 			}
 			return true;
@@ -113,12 +119,12 @@ namespace UnityEngine
 		internal void Advance (float dt)
 		{
 			foreach (AnimationState s in mStates) {
-				if (!s.mPlaying) {
+				if (!s.enabled) {
 					continue;
 				}
 				s.time += dt * s.speed;
 				if (s.wrapMode != WrapMode.Loop && s.time >= s.length) {
-					s.mPlaying = false;
+					s.enabled = false;
 				}
 			}
 		}
