@@ -137,6 +137,17 @@ public static class Scenes
 		};
 	}
 
+	const string HELP = "Move with the arrow keys or the stick, fire with the button, pick up coins.";
+
+	// ヘルプ: 表示し終わると FinishedMoving、OK ボタン付き
+	static TweenPosition Help (MonoBehaviour ctrl, string text)
+	{
+		GameObject go = ctrl.gameObject;
+		Label ("Label " + go.name, go, text);
+		Button ("Button " + go.name + "Ok", go, ctrl, "OnHelpOkBtnClicked");
+		return Dialog (go, ctrl, "FinishedMoving", null) [0];
+	}
+
 	// "名前" は一回、"名前~" はループ
 	static Animation Clips (GameObject go, string names)
 	{
@@ -274,6 +285,16 @@ public static class Scenes
 	//------------------------------------------------------------
 	// MainMenu
 	//------------------------------------------------------------
+	// スクロールリスト（グリッドとドラッグパネル付き）
+	static GameObject List (string name, GameObject parent, bool active, out GameObject grid, out UIDraggablePanel drag)
+	{
+		GameObject list = Obj ("List " + name, parent, null, active);
+		grid = Obj ("Grid " + name, list);
+		grid.AddComponent<UIGrid> ();
+		drag = list.AddComponent<UIDraggablePanel> ();
+		return list;
+	}
+
 	static MenuUI Panel (string name, GameObject parent, MainMenu menu)
 	{
 		GameObject go = Obj (name, parent);
@@ -405,20 +426,18 @@ public static class Scenes
 		acv.mLblBtnHistory.color = Color.gray;
 		acv.mFilterBtnAcv = Sprite ("Filter BtnAcv", pAcv, "filter", false).gameObject;
 		acv.mFilterBtnHistory = Sprite ("Filter BtnHistory", pAcv, "filter").gameObject;
-		GameObject listAcv = Obj ("List Acv", pAcv);
-		SclollListAcv sAcv = listAcv.AddComponent<SclollListAcv> ();
+		GameObject grid;
+		UIDraggablePanel drag;
+		acv.mObjListAcv = List ("Acv", pAcv, true, out grid, out drag);
+		SclollListAcv sAcv = acv.mObjListAcv.AddComponent<SclollListAcv> ();
 		sAcv.mObjScrollListItemAcv = (GameObject)Resources.Load ("Prefab/UI/ListItemAcv");
-		sAcv.mObjGrid = Obj ("Grid Acv", listAcv);
-		sAcv.mObjGrid.AddComponent<UIGrid> ();
-		sAcv.mDragPnl = listAcv.AddComponent<UIDraggablePanel> ();
-		acv.mObjListAcv = listAcv;
-		GameObject listHistory = Obj ("List History", pAcv, null, false);
-		SclollListHistory sHistory = listHistory.AddComponent<SclollListHistory> ();
+		sAcv.mObjGrid = grid;
+		sAcv.mDragPnl = drag;
+		acv.mObjListHistory = List ("History", pAcv, false, out grid, out drag);
+		SclollListHistory sHistory = acv.mObjListHistory.AddComponent<SclollListHistory> ();
 		sHistory.mObjScrollListItemHistory = (GameObject)Resources.Load ("Prefab/UI/ListItemHistory");
-		sHistory.mObjGrid = Obj ("Grid History", listHistory);
-		sHistory.mObjGrid.AddComponent<UIGrid> ();
-		sHistory.mDragPnl = listHistory.AddComponent<UIDraggablePanel> ();
-		acv.mObjListHistory = listHistory;
+		sHistory.mObjGrid = grid;
+		sHistory.mDragPnl = drag;
 
 		// オプション
 		GameObject pOption = Panel ("UI Option", ui, menu).gameObject;
@@ -429,13 +448,10 @@ public static class Scenes
 		Label ("Label SE", pOption, "Sounds");
 
 		// ヘルプ（初回のスタート）
-		GameObject help = Obj ("Help", ui, null, false);
-		HelpController helpCtrl = help.AddComponent<HelpController> ();
-		helpCtrl.mTweenHelp = Dialog (help, helpCtrl, "FinishedMoving", null) [0];
+		HelpController helpCtrl = Obj ("Help", ui, null, false).AddComponent<HelpController> ();
+		helpCtrl.mTweenHelp = Help (helpCtrl, HELP);
 		helpCtrl.mMainMenu = menu;
 		helpCtrl.mObjMask = mask;
-		Label ("Label Help", help, "Move with the arrow keys or the stick, fire with the button, pick up coins.");
-		Button ("Button HelpOk", help, helpCtrl, "OnHelpOkBtnClicked");
 		menu.mHelpCtrl = helpCtrl;
 
 		GameObject open = Obj ("Panel Open", ui);
@@ -519,20 +535,14 @@ public static class Scenes
 		Button ("Button DlgNg", okNg, gameMenu, "OnDlgNgBtnClicked");
 		gameMenu.mMask = Obj ("Mask", ui, null, false);
 
-		GameObject help = Obj ("Help", ui, null, false);
-		HelpController helpCtrl = help.AddComponent<HelpController> ();
-		helpCtrl.mTweenHelp = Dialog (help, helpCtrl, "FinishedMoving", null) [0];
+		HelpController helpCtrl = Obj ("Help", ui, null, false).AddComponent<HelpController> ();
+		helpCtrl.mTweenHelp = Help (helpCtrl, HELP);
 		helpCtrl.mObjMask = Obj ("Mask Help", ui, null, false);
-		Label ("Label Help", help, "Move with the arrow keys or the stick, fire with the button, pick up coins.");
-		Button ("Button HelpOk", help, helpCtrl, "OnHelpOkBtnClicked");
 		gameMenu.mHelpCtrl = helpCtrl;
 
-		GameObject helpCoin = Obj ("HelpCoin", ui, null, false);
-		HelpCoinController coinHelp = helpCoin.AddComponent<HelpCoinController> ();
-		coinHelp.mTweenHelp = Dialog (helpCoin, coinHelp, "FinishedMoving", null) [0];
+		HelpCoinController coinHelp = Obj ("HelpCoin", ui, null, false).AddComponent<HelpCoinController> ();
+		coinHelp.mTweenHelp = Help (coinHelp, "Zombies drop coins: walk over them. Coins buy new styles in the shop.");
 		coinHelp.mObjMask = Obj ("Mask HelpCoin", ui, null, false);
-		Label ("Label HelpCoin", helpCoin, "Zombies drop coins: walk over them. Coins buy new styles in the shop.");
-		Button ("Button HelpCoinOk", helpCoin, coinHelp, "OnHelpOkBtnClicked");
 		coins.mHelpCoinCtrl = coinHelp;
 
 		gameMenu.mPnlBlackOut = BlackOut (ui, gameMenu, "finishedBlackOut");
