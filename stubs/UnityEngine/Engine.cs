@@ -62,8 +62,9 @@ namespace UnityEngine
 
 		internal static void Reset ()
 		{
+			// 前の実行の終わり: 終了時のように OnDisable を送る
 			foreach (GameObject go in sObjects.ToArray ()) {
-				DestroyNow (go, false);
+				DestroyNow (go, true);
 			}
 			sObjects = new List<GameObject> ();
 			sPending = new List<GameObject> ();
