@@ -24,10 +24,10 @@ public static class Scenes
 		for (int i = 1; i <= 4; i++) {
 			Host.RegisterScene ("Map0" + i, MapScene);
 		}
-		Host.RegisterResource ("Prefab/GameObject/Bullet01", () => Shot<Bullet> ("Bullet01", false));
-		Host.RegisterResource ("Prefab/GameObject/Bullet03", () => Shot<Grenade> ("Bullet03", true));
-		Host.RegisterResource ("Prefab/GameObject/Bullet04", () => Shot<Shuriken> ("Bullet04", false));
-		Host.RegisterResource ("Prefab/GameObject/Bullet05", () => Shot<Arm> ("Bullet05", true));
+		Host.RegisterResource ("Prefab/GameObject/Bullet01", () => Shot<Bullet> ("Bullet01", false, (b, p) => b.mParticleHit = p));
+		Host.RegisterResource ("Prefab/GameObject/Bullet03", () => Shot<Grenade> ("Bullet03", true, (b, p) => b.mParticleBom = p));
+		Host.RegisterResource ("Prefab/GameObject/Bullet04", () => Shot<Shuriken> ("Bullet04", false, (b, p) => b.mParticleHit = p));
+		Host.RegisterResource ("Prefab/GameObject/Bullet05", () => Shot<Arm> ("Bullet05", true, (b, p) => b.mParticleHit = p));
 		Host.RegisterResource ("Prefab/GameObject/Coin", CoinPrefab);
 		Host.RegisterResource ("Prefab/GameObject/Enemy01", EnemyPrefab);
 		Host.RegisterResource ("Prefab/Particle/CFXM2_SoulsEscape", () => Particle ("CFXM2_SoulsEscape", null, 2f).gameObject);
@@ -185,13 +185,12 @@ public static class Scenes
 		return go.AddComponent<T> ();
 	}
 
-	static GameObject UIRoot (out UILabel fps)
+	static GameObject UIRoot ()
 	{
 		GameObject root = Obj ("UI Root");
 		root.AddComponent<UIRoot> ();
 		root.AddComponent<NGUIUtilScalableUIRoot> ();
-		fps = Label ("Label FPS", root, "FPS : 0");
-		fps.gameObject.AddComponent<FPSCounter> ();
+		Label ("Label FPS", root, "FPS : 0").gameObject.AddComponent<FPSCounter> ();
 		return root;
 	}
 
@@ -225,14 +224,13 @@ public static class Scenes
 	//------------------------------------------------------------
 	// Prefabs
 	//------------------------------------------------------------
-	static GameObject Shot<T> (string name, bool kinematic) where T : MonoBehaviour
+	static GameObject Shot<T> (string name, bool kinematic, Action<T, ParticleSystem> setHit) where T : MonoBehaviour
 	{
 		GameObject go = Obj (name, null, "Bullet");
 		go.AddComponent<Renderer> ();
 		T shot = Sphere<T> (go, 0.2f, 0f, true, false);
 		go.GetComponent<Rigidbody> ().isKinematic = kinematic;
-		ParticleSystem hit = Particle ("Hit", go, 0.2f);
-		typeof(T).GetField (typeof(T) == typeof(Grenade) ? "mParticleBom" : "mParticleHit").SetValue (shot, hit);
+		setHit (shot, Particle ("Hit", go, 0.2f));
 		return go;
 	}
 
@@ -338,8 +336,7 @@ public static class Scenes
 		pmm.mShuriken = Obj ("Shuriken", player);
 		player.AddComponent<DragRotate> ();
 
-		UILabel fps;
-		GameObject ui = UIRoot (out fps);
+		GameObject ui = UIRoot ();
 		GameObject menuObj = Obj ("MainMenu", ui);
 		MainMenu menu = menuObj.AddComponent<MainMenu> ();
 		GameObject mask = Obj ("Mask", ui, null, false);
@@ -486,8 +483,7 @@ public static class Scenes
 		At (Obj ("LockOnPoint", playerObj), 0, 0, 4);
 		At (Obj ("Main Camera", playerObj), 0, 5, -8).AddComponent<MainCamera> ();
 
-		UILabel fps;
-		GameObject ui = UIRoot (out fps);
+		GameObject ui = UIRoot ();
 		GameObject top = At (Obj ("UI Top", ui), 0, OFF);
 		Slide (top, V (0, OFF), V (0, 0), 0.3f);
 		UILabel timer = Label ("Label Timer", top, "Time : 0");
@@ -585,8 +581,7 @@ public static class Scenes
 		rp.mPlayerRenderer = Obj ("Body", playerObj).AddComponent<Renderer> ();
 		result.mResultPlayer = rp;
 
-		UILabel fps;
-		GameObject ui = UIRoot (out fps);
+		GameObject ui = UIRoot ();
 		result.mLblStageName = Label ("Label StageName", ui, "");
 		GameObject values = Obj ("Values", ui);
 		result.mLblKillCount = Label ("Label KillCount", values, "0");
