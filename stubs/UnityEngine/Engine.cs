@@ -229,7 +229,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject (src.name);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.mActiveSelf = src.mActiveSelf;
 			map [src] = go;
 			map [src.transform] = go.transform;

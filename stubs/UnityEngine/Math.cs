@@ -14,10 +14,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3 (float x, float y) : this (x, y, 0f)
-		{
-		}
-
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
@@ -49,8 +45,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-
-		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t)
 		{
@@ -198,10 +192,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public Color (float r, float g, float b) : this (r, g, b, 1f)
-		{
 		}
 
 		public static Color white { get { return new Color (1, 1, 1, 1); } }

@@ -23,7 +23,6 @@ namespace UnityEngine
 		// レンダラーごとの複製
 		public Material material {
 			get { return mMaterial ?? (mMaterial = new Material { name = name }); }
-			set { mMaterial = value; }
 		}
 
 		internal override void CopyFrom (Component source)
@@ -77,12 +76,6 @@ namespace UnityEngine
 
 		public bool isPlaying {
 			get { return mStates.Exists (s => s.enabled); }
-		}
-
-		public bool IsPlaying (string name)
-		{
-			AnimationState s = this [name];
-			return s != null && s.enabled;
 		}
 
 		// 一つのクリップだけ再生し、他は止める（再生中なら続ける）

@@ -120,7 +120,6 @@ namespace UnityEngine
 
 		public string tag {
 			get { return mGameObject.tag; }
-			set { mGameObject.tag = value; }
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
@@ -203,11 +202,6 @@ namespace UnityEngine
 		readonly Transform mTransform;
 
 		public string tag = "Untagged";
-		public int layer;
-
-		public GameObject () : this ("New Game Object")
-		{
-		}
 
 		public GameObject (string name)
 		{
