@@ -15,7 +15,6 @@ public class ShopManager : MonoBehaviour
 	private void OnEnable( )
 	{
 		IABAndroid.Ready				+= this.billingReady;
-		IABAndroid.Unavailable			+= this.billingUnavailable;
 		IABAndroid.PurchaseSucceeded	+= this.purchaseSucceeded;
 		IABAndroid.PurchaseFailed		+= this.purchaseFailed;
 		IABAndroid.RestoreFinished		+= this.restoreFinished;
@@ -24,7 +23,6 @@ public class ShopManager : MonoBehaviour
 	private void OnDisable( )
 	{
 		IABAndroid.Ready				-= this.billingReady;
-		IABAndroid.Unavailable			-= this.billingUnavailable;
 		IABAndroid.PurchaseSucceeded	-= this.purchaseSucceeded;
 		IABAndroid.PurchaseFailed		-= this.purchaseFailed;
 		IABAndroid.RestoreFinished		-= this.restoreFinished;
@@ -78,15 +76,6 @@ public class ShopManager : MonoBehaviour
 			IABAndroid.restoreTransactions( );
 		else
 			IABAndroid.purchaseProduct( this.getItemID( ) );
-	}
-	private void billingUnavailable( string error )
-	{
-		Debug.Log( "billing unavailable: " + error );
-
-		if( this.mIsRestore )
-			this.getShopCtrl( ).showDialogRestoreFailed( );
-		else
-			this.getShopCtrl( ).showDialogBuyFailed( );
 	}
 
 	/// <summary>

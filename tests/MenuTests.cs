@@ -131,12 +131,8 @@ public class MenuTests
 	{
 		using (Session s = new Session ()) {
 			s.Saved (() => SaveManager.SetPrefInt ("pref_key_coin", 990));
-			try {
-				IABAndroid.answerPaid = true;
-				s.Run ("click Button Shop", "wait 1", "click Button Coin20", "wait 2.5");
-			} finally {
-				IABAndroid.answerPaid = false;
-			}
+			IABAndroid.answerPaid = true;
+			s.Run ("click Button Shop", "wait 1", "click Button Coin20", "wait 2.5");
 			Assert.Contains ("label Label CoinCount: x999", s.Show ());
 			Assert.Equal (999, SaveManager.GetPrefInt ("pref_key_coin", 0));
 			s.Saved (() => SaveManager.SetPrefInt ("pref_key_coin", 25));
@@ -165,9 +161,9 @@ public class MenuTests
 				Assert.DoesNotContain ("Panel Connect", shown);
 				Assert.Contains (button == "Restore" ? "label Label SimpleMsg: Your purchases have been restored."
 					: "label Label SimpleMsg: The purchase could not be completed.", shown);
+				Assert.False (SaveManager.GetPrefBool ("pref_key_remove_ad", false));
 				if (button == "Ad") {
 					Assert.Equal (0, SaveManager.GetPrefInt ("pref_key_coin", 0));
-					Assert.False (SaveManager.GetPrefBool ("pref_key_remove_ad", false));
 					Assert.Contains ("label Label CoinCount: x0", shown);
 				}
 				s.Run ("click Button SimpleOk", "wait 0.5");
@@ -181,24 +177,21 @@ public class MenuTests
 	{
 		using (Session s = new Session ()) {
 			s.Saved (() => SaveManager.SetPrefInt ("pref_key_coin", 10));
-			try {
-				IABAndroid.answerPaid = true;
-				s.Run ("click Button Shop", "wait 1", "click Button Coin5", "wait 2.5");
-				Assert.Equal (15, SaveManager.GetPrefInt ("pref_key_coin", 0));
-				s.Run ("click Button SimpleOk", "wait 0.5", "click Button Coin20", "wait 2.5");
-				Assert.Equal (35, SaveManager.GetPrefInt ("pref_key_coin", 0));
-				s.Run ("click Button SimpleOk", "wait 0.5", "click Button Ad", "wait 2.5");
-				string shown = s.Show ();
-				Assert.Contains ("label Label CoinCount: x35", shown);
-				Assert.Contains ("label Label SimpleMsg: Thank you for your purchase!", shown);
-				Assert.Contains ("sprite Bought Ad: bought", shown);
-				Assert.DoesNotContain ("Label Ad:", shown);
-				Assert.True (SaveManager.GetPrefBool ("pref_key_remove_ad", false));
-			} finally {
-				IABAndroid.answerPaid = false;
-			}
-			s.Saved (() => SaveManager.SetPrefBool ("pref_key_remove_ad", false));
-			s.Run ("click Button Shop", "wait 1");
+			IABAndroid.answerPaid = true;
+			s.Run ("click Button Shop", "wait 1", "click Button Coin5", "wait 2.5");
+			Assert.Equal (15, SaveManager.GetPrefInt ("pref_key_coin", 0));
+			s.Run ("click Button SimpleOk", "wait 0.5", "click Button Coin20", "wait 2.5");
+			Assert.Equal (35, SaveManager.GetPrefInt ("pref_key_coin", 0));
+			s.Run ("click Button SimpleOk", "wait 0.5", "click Button Ad", "wait 2.5");
+			string shown = s.Show ();
+			Assert.Contains ("label Label CoinCount: x35", shown);
+			Assert.Contains ("label Label SimpleMsg: Thank you for your purchase!", shown);
+			Assert.Contains ("sprite Bought Ad: bought", shown);
+			Assert.DoesNotContain ("Label Ad:", shown);
+			Assert.True (SaveManager.GetPrefBool ("pref_key_remove_ad", false));
+			// Restore brings back a purchase whose saved flag was lost.
+			SaveManager.SetPrefBool ("pref_key_remove_ad", false);
+			s.Run ("click Button SimpleOk", "wait 0.5");
 			Assert.DoesNotContain ("Bought Ad", s.Show ());
 			s.Run ("click Button Restore", "wait 2.5");
 			string restored = s.Show ();

@@ -13,7 +13,6 @@ public static class IABAndroid
 	private const float ANSWER_DELAY = 1.0f;
 
 	public static event Action Ready;
-	public static event Action<string> Unavailable;
 	public static event Action<string> PurchaseSucceeded;
 	public static event Action<string> PurchaseFailed;
 	public static event Action<string[]> RestoreFinished;
@@ -27,15 +26,17 @@ public static class IABAndroid
 	// init が済んだか
 	private static bool mIsReady = false;
 
+	// 起動ごとに、購入なし・未初期化・未払いから始める
+	internal static void Reset ()
+	{
+		answerPaid = false;
+		mPaidIds.Clear ();
+		mIsReady = false;
+	}
+
 	public static void init (string key)
 	{
 		answerLater (delegate {
-			if (string.IsNullOrEmpty (key)) {
-				if (Unavailable != null) {
-					Unavailable ("no license key");
-				}
-				return;
-			}
 			mIsReady = true;
 			if (Ready != null) {
 				Ready ();
