@@ -591,10 +591,6 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor,
-		OSXPlayer,
-		WindowsPlayer,
-		WindowsEditor,
 		IPhonePlayer,
 		Android,
 		LinuxPlayer

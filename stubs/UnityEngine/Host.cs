@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static void Reset (string prefsFile)
 		{
 			Engine.Reset ();
+			IABAndroid.Reset ();
 			Resources.sLoaded.Clear ();
 			PlayerPrefs.Open (prefsFile);
 			errors.Clear ();
@@ -87,13 +88,8 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
@@ -132,7 +128,7 @@ namespace UnityEngine
 			sLastMouse = sFrameMouse;
 		}
 
-		// "space", "up", "escape", "a" などの名前、または KeyCode の名前
+		// "space", "up", "escape" などの名前、または KeyCode の名前
 		public static KeyCode KeyFromName (string name)
 		{
 			switch (name.ToLowerInvariant ()) {
@@ -146,15 +142,12 @@ namespace UnityEngine
 				return KeyCode.LeftArrow;
 			case "right":
 				return KeyCode.RightArrow;
-			case "enter":
-				return KeyCode.Return;
 			}
 			return Enum.TryParse (name, true, out KeyCode key) ? key : KeyCode.None;
 		}
 
 		public static bool GetKey (KeyCode key) { return sFrameKeys.Contains (key); }
 		public static bool GetKey (string name) { return GetKey (KeyFromName (name)); }
-		public static bool GetKeyDown (KeyCode key) { return sFrameKeys.Contains (key) && !sLastKeys.Contains (key); }
 		public static bool GetKeyUp (KeyCode key) { return !sFrameKeys.Contains (key) && sLastKeys.Contains (key); }
 
 		// 矢印キーから -1, 0, 1
@@ -191,13 +184,7 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey (string key) { return sValues.ContainsKey (key); }
-		public static void SetInt (string key, int value) { sValues [key] = "i:" + value; }
 		public static void SetString (string key, string value) { sValues [key] = "s:" + value; }
-
-		public static int GetInt (string key, int defaultValue = 0)
-		{
-			return sValues.TryGetValue (key, out string v) && v.StartsWith ("i:") ? int.Parse (v.Substring (2)) : defaultValue;
-		}
 
 		public static string GetString (string key, string defaultValue = "")
 		{

@@ -32,9 +32,7 @@ namespace UnityEngine
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
 
 		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
@@ -199,11 +197,6 @@ namespace UnityEngine
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
 
 		public static Color operator * (Color c, float d) { return new Color (c.r * d, c.g * d, c.b * d, c.a * d); }
-
-		public override string ToString ()
-		{
-			return string.Format (System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public static class Mathf
@@ -268,15 +261,10 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random sRandom = new System.Random (0);
-		static int sSeed;
 
 		// テストや起動設定で固定できる
 		public static int seed {
-			get { return sSeed; }
-			set {
-				sSeed = value;
-				sRandom = new System.Random (value);
-			}
+			set { sRandom = new System.Random (value); }
 		}
 
 		// int: max は含まない

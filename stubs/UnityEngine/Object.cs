@@ -131,8 +131,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T> () where T : Component { return mGameObject.GetComponentInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> () where T : Component { return mGameObject.GetComponentsInChildren<T> (); }
 
-		public void SendMessage (string methodName) { mGameObject.SendMessage (methodName); }
-		public void SendMessage (string methodName, object value) { mGameObject.SendMessage (methodName, value); }
 		public void SendMessage (string methodName, SendMessageOptions options) { mGameObject.SendMessage (methodName, options); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage (methodName, value, options); }
 		public void BroadcastMessage (string methodName, object value) { mGameObject.BroadcastMessage (methodName, value); }
@@ -214,7 +212,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return mTransform; } }
-		public bool activeSelf { get { return mActiveSelf; } }
 
 		public bool activeInHierarchy {
 			get {
@@ -285,11 +282,6 @@ namespace UnityEngine
 				}
 			}
 			return found.ToArray ();
-		}
-
-		public void SendMessage (string methodName)
-		{
-			Engine.Send (this, methodName, null, false, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage (string methodName, object value)
