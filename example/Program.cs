@@ -4,22 +4,19 @@ using UnityEngine;
 
 public static class Program
 {
-	// 引数 (--prefs FILE など) が環境変数より優先
-	static string Setting (string[] args, string option, string variable, string fallback)
+	// 引数 (--prefs FILE など)、なければ既定値
+	static string Setting (string[] args, string option, string fallback)
 	{
 		int i = Array.IndexOf (args, option);
-		if (i >= 0 && i + 1 < args.Length) {
-			return args [i + 1];
-		}
-		return Environment.GetEnvironmentVariable (variable) ?? fallback;
+		return i >= 0 && i + 1 < args.Length ? args [i + 1] : fallback;
 	}
 
 	public static int Main (string[] args)
 	{
-		string prefs = Setting (args, "--prefs", "GAME_PREFS", "prefs.json");
-		string platform = Setting (args, "--platform", "GAME_PLATFORM", "Android");
-		string[] screen = Setting (args, "--screen", "GAME_SCREEN", "960x640").Split ('x');
-		string seed = Setting (args, "--seed", "GAME_SEED", "1");
+		string prefs = Setting (args, "--prefs", "prefs.json");
+		string platform = Setting (args, "--platform", "Android");
+		string[] screen = Setting (args, "--screen", "960x640").Split ('x');
+		string seed = Setting (args, "--seed", "1");
 		RuntimePlatform rp;
 		if (!Enum.TryParse (platform, true, out rp) || screen.Length != 2) {
 			Console.Error.WriteLine ("usage: [--prefs FILE] [--platform Android|IPhonePlayer|...] [--screen WxH] [--seed N]");

@@ -69,16 +69,16 @@ public static class Scenes
 		return go;
 	}
 
-	static UILabel Label (string name, GameObject parent, string text, bool active = true)
+	static UILabel Label (string name, GameObject parent, string text)
 	{
-		UILabel label = Obj (name, parent, null, active).AddComponent<UILabel> ();
+		UILabel label = Obj (name, parent).AddComponent<UILabel> ();
 		label.text = text;
 		return label;
 	}
 
-	static UILocalize Localized (string name, GameObject parent, string text = "")
+	static UILocalize Localized (string name, GameObject parent)
 	{
-		return Label (name, parent, text).gameObject.AddComponent<UILocalize> ();
+		return Label (name, parent, "").gameObject.AddComponent<UILocalize> ();
 	}
 
 	static T Sprite<T> (string name, GameObject parent, string sprite, bool active = true) where T : UISprite
