@@ -40,7 +40,7 @@ public class MenuUI : MonoBehaviour
 		
 		if (isDynamicStatic) {
 			// Widgets must not be static while moving, or the slide would not redraw; they are
-			// made static again when hiding.
+			// made static again once hidden.
 			scrPanel.widgetsAreStatic = false;
 		}
 		
@@ -54,10 +54,6 @@ public class MenuUI : MonoBehaviour
 			return;
 		}
 		
-		if (isDynamicStatic) {
-			scrPanel.widgetsAreStatic = true;
-		}
-		
 		anims[ANIM_INVISIBLE].Reset ();
 		anims[ANIM_INVISIBLE].Play (true);
 	}
@@ -65,6 +61,10 @@ public class MenuUI : MonoBehaviour
 	// Call from TweenListener
 	private void finishedInvisible ()
 	{
+		if (isDynamicStatic) {
+			scrPanel.widgetsAreStatic = true;
+		}
+		
 		gameObject.SetActive (false);
 	}
 }

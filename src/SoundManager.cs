@@ -75,9 +75,9 @@ public class SoundManager : MonoBehaviour
 	/// <param name="bgmIndex">BGM.</param>
 	public void playBGM(BGM_INDEX bgmIndex){
 		// 再生されているbgmの指定と同じであれば、何もしない
-		if (mAudioSourceBGM.clip != null && 
+		if (mAudioSourceBGM.clip != null && mAudioSourceBGM.isPlaying &&
 		    mAudioSourceBGM.clip == mAudioClipBGMs [(byte)bgmIndex]) {
-			// Requesting the current track again neither restarts it nor resets loop.
+			// Requesting the playing track again neither restarts it nor resets loop; a stopped one plays.
 			return;		
 		}
 		mAudioSourceBGM.clip = mAudioClipBGMs [(byte)bgmIndex];

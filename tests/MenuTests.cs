@@ -252,6 +252,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void StoppedMusicPlaysAgainWhenTheSameTrackIsAsked ()
+	{
+		using (Session s = new Session ()) {
+			SoundManager.Instance.stopBGM ();
+			Assert.Contains ("music: none", s.Show ());
+			SoundManager.Instance.playBGM (SoundManager.BGM_INDEX.MENU);
+			Assert.Contains ("music: bgm_menu\n", s.Show ());
+		}
+	}
+
+	[Fact]
 	public void StartSavesChoicesShowsHelpOnceAndLoadsTheGame ()
 	{
 		using (Session s = new Session ()) {
