@@ -194,8 +194,6 @@ public class GameMenuController : MonoBehaviour {
 		Time.timeScale = 1;
 
 		mPnlBlackOut.SetActive( true );
-
-		mPnlBlackOut.SetActive( true );
 	}
 
 	/// <summary>

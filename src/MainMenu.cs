@@ -173,7 +173,6 @@ public class MainMenu : MonoBehaviour {
         } 
         // Start Game
         else {
-            SoundManager.Instance.stopBGM();
             // Load Level (start Game)
             Application.LoadLevel("GameBase");
         }
