@@ -71,7 +71,7 @@ public class EnemyGenerator : MonoBehaviour
 					float ry = 25.0f;
 					pos = new Vector3(rx, ry, rz);
 					// プレイヤー位置からx メートル以上は飛ばしておく
-					if(30 * 30 < (pos - mPlayerTransform.position).sqrMagnitude) {
+					if(MIN_DISTANCE * MIN_DISTANCE < (pos - mPlayerTransform.position).sqrMagnitude) {
 						break;
 					}
 				}

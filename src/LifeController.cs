@@ -27,12 +27,12 @@ public class LifeController : MonoBehaviour
 
 		switch( mStyleCtrl.getNowStyle( ) )
 		{
-			case 2:
+			case BulletGenerator.BULLET_STYLE.BLAST:
 				// Style 2 uses every heart, style 4 uses 2 and every other style uses 3, with the
 				// unused heart sprites hidden.
 				this.mMaxLife = mHearts.Length;
 				break;
-			case 4:
+			case BulletGenerator.BULLET_STYLE.NICHIVSAVVA:
 				this.mMaxLife = 2;
 				GameObject.Find( "Sprite Heart3" ).SetActive( false );
 				GameObject.Find( "Sprite Heart4" ).SetActive( false );

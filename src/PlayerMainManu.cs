@@ -25,10 +25,10 @@ public class PlayerMainManu : MonoBehaviour
 
             // Style 3 throws, style 4 punches, and every other id uses the gun animation.
             switch (mStyleCtrl.getNowStyle()) {
-                case 3:
+                case BulletGenerator.BULLET_STYLE.SHURIKEN:
                     animation.CrossFade("throwing", 0.1f);
                     break;
-                case 4:
+                case BulletGenerator.BULLET_STYLE.NICHIVSAVVA:
                     animation.CrossFade("combo_punch_1", 0.1f);
                     break;
                 default:
@@ -52,12 +52,12 @@ public class PlayerMainManu : MonoBehaviour
     public void changeIdle() {
 
         switch (mStyleCtrl.getNowStyle()) {
-            case 3:
+            case BulletGenerator.BULLET_STYLE.SHURIKEN:
                 mObjGun.SetActive(false);
                 mShuriken.SetActive(true);
                 animation.CrossFade("idle", 0.3f);
                 break;
-            case 4:
+            case BulletGenerator.BULLET_STYLE.NICHIVSAVVA:
                 mObjGun.SetActive(false);
                 mShuriken.SetActive(false);
                 animation.CrossFade("fighting_idle", 0.3f);

@@ -170,7 +170,7 @@ public class StyleController : MonoBehaviour
 		}
 		
 		switch (mStyle) {
-		case 1:
+		case BulletGenerator.BULLET_STYLE.SPREAD:
 			mSprHeart3.SetActive (true);
 			mSprHeart4.SetActive (false);
 			
@@ -184,7 +184,7 @@ public class StyleController : MonoBehaviour
 			mSprSpeed3.SetActive (false);
 			mSprSpeed4.SetActive (false);
 			break;
-		case 2:
+		case BulletGenerator.BULLET_STYLE.BLAST:
 			mSprHeart3.SetActive (true);
 			mSprHeart4.SetActive (true);
 			mWeaponLocalize.key = "WP_GRENADE";
@@ -197,7 +197,7 @@ public class StyleController : MonoBehaviour
 			mSprSpeed3.SetActive (false);
 			mSprSpeed4.SetActive (false);
 			break;
-		case 3:
+		case BulletGenerator.BULLET_STYLE.SHURIKEN:
 			mSprHeart3.SetActive (true);
 			mSprHeart4.SetActive (false);
 			mWeaponLocalize.key = "WP_SHURIKEN";
@@ -210,7 +210,7 @@ public class StyleController : MonoBehaviour
 			mSprSpeed3.SetActive (true);
 			mSprSpeed4.SetActive (true);
 			break;
-		case 4:
+		case BulletGenerator.BULLET_STYLE.NICHIVSAVVA:
 			mSprHeart3.SetActive (false);
 			mSprHeart4.SetActive (false);
 			mWeaponLocalize.key = "WP_PUNCH";
