@@ -216,11 +216,11 @@ public class Enemy : MonoBehaviour
 		}
 
 		// 滑らかにPlayerの方向に回転
-		Vector3 _vpos = Quaternion.LookRotation (mPlayerTransform.position - mTransform.position).eulerAngles;
+		Vector3 _vtarget = Quaternion.LookRotation (mPlayerTransform.position - mTransform.position).eulerAngles;
 		Vector3 _vrot = mTransform.rotation.eulerAngles;
 		// Only yaw turns, smoothed over about 0.25 s and capped at 100°/s; mVelocity carries over
 		// between frames.
-		mTransform.rotation = Quaternion.Euler (_vrot.x, Mathf.SmoothDampAngle (_vrot.y, _vpos.y, ref mVelocity, MIN_TIME_TO_REACH_TARGET, MAX_ROTATE_SPEED), _vrot.z);
+		mTransform.rotation = Quaternion.Euler (_vrot.x, Mathf.SmoothDampAngle (_vrot.y, _vtarget.y, ref mVelocity, MIN_TIME_TO_REACH_TARGET, MAX_ROTATE_SPEED), _vrot.z);
 		
 		// 自分のポジションから加速度で移動
 		mTransform.Translate (0, 0, mSpeed * Time.deltaTime);

@@ -312,11 +312,11 @@ public class Player : MonoBehaviour
 				return;
 			}
 			//=====移動平均でよさげに回転させる=====smoothDampAngle
-			Vector3 rot_z = Quaternion.LookRotation( (mTarget.transform.TransformPoint(0.5f, 0, 0) - mTransform.position) ).eulerAngles;
+			Vector3 rot_target = Quaternion.LookRotation( (mTarget.transform.TransformPoint(0.5f, 0, 0) - mTransform.position) ).eulerAngles;
 			Vector3 rot_my = mTransform.rotation.eulerAngles;
 
 			mTransform.rotation = Quaternion.Euler (rot_my.x, 
-		        Mathf.SmoothDampAngle (rot_my.y, rot_z.y, ref mVelocity, MIN_TIME_TO_REACH_TARGET, MAX_ROTATE_SPEED), 
+		        Mathf.SmoothDampAngle (rot_my.y, rot_target.y, ref mVelocity, MIN_TIME_TO_REACH_TARGET, MAX_ROTATE_SPEED), 
 		        rot_my.z);
 			//=====移動平均でよさげに回転させる=====smoothDampAngle
 		} else {
@@ -332,8 +332,8 @@ public class Player : MonoBehaviour
 					// 距離を求める
 					// 空を飛んでいる敵は対象外
 					float distance = (mTransform.position - targetObj.transform.position).sqrMagnitude;
-					float distance_ = (near_obj == null)?1e10f:(mTransform.position - near_obj.transform.position).sqrMagnitude;
-					if(distance < distance_) {
+					float near_distance = (near_obj == null)?1e10f:(mTransform.position - near_obj.transform.position).sqrMagnitude;
+					if(distance < near_distance) {
 						near_obj = targetObj;
 					}
 				}
